@@ -1,0 +1,24 @@
+using Xamarin.Forms;
+
+namespace FileExplorer.Views
+{
+    public class XfVideoView : View
+    {
+        /// <summary>
+        /// Holds the device file to play; defaults to null and flows one way from the binding
+        /// source.
+        /// </summary>
+        public static readonly BindableProperty SourceProperty = BindableProperty.Create(
+    propertyName: "Source",
+    returnType: typeof(Services.PlatformFile),
+    declaringType: typeof(XfVideoView),
+    defaultValue: default(Services.PlatformFile),
+    defaultBindingMode: BindingMode.OneWay);
+
+        public Services.PlatformFile Source
+        {
+            get { return (Services.PlatformFile)GetValue(SourceProperty); }
+            set { SetValue(SourceProperty, value); }
+        }
+    }
+}
