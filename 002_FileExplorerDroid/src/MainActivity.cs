@@ -61,6 +61,7 @@ namespace FileExplorer.Droid
 		protected override void OnCreate(Bundle savedInstanceState)
 		{
 			base.OnCreate(savedInstanceState);
+			Thread.DefaultUncaughtExceptionHandler = new UncaughtHandler(this, Thread.DefaultUncaughtExceptionHandler);
 
 			// XFCom Services Registered providers
 			Context = this;

@@ -36,6 +36,8 @@ namespace XFCom.ObreRex.XFAndroid
             where TSettings : BaseDailyRewardsSettings, new()
         {
             AndroidDailyRewardService service = new AndroidDailyRewardService(settings);
+            // A worker run re-registers the service; the worker type stays so DebugProcessingWorker still works.
+            service.workerType = (XFComObreRexUtils.DailyRewardService as AndroidDailyRewardService)?.workerType;
 
             // The same instance is exposed three ways: the static property, its concrete type and
             // IDailyRewardService in DependencyService.

@@ -1,21 +1,21 @@
 using System.Collections.Generic;
-using CalnoVex.XFFirebase.Services;
-using CalnoVex.XFFirebase.XFAndroid.Services;
+using XFCom.XFFirebase.Services;
+using XFCom.XFFirebase.XFAndroid.Services;
 using Xamarin.Forms;
 
-namespace CalnoVex
+namespace XFCom
 {
     /// <summary>
-    /// A disabled flag leaves that service's CalnoVexFirebaseUtils property unchanged.
+    /// A disabled flag leaves that service's XFComFirebaseUtils property unchanged.
     /// </summary>
-    public static class CalnoVexFirebaseAndroidUtils
+    public static class XFComFirebaseAndroidUtils
     {
         // 注册Android Firebase服务
         public static void RegisterFirebaseServices(
             bool analytics = true,
             bool message = true,
             bool remoteConfig = true,
-            int remoteConfigFetchInterval = 3600,
+            long remoteConfigFetchInterval = 3600,
             Dictionary<string, string> remoteConfigDefaults = null)
         {
             // 注册分析服务
@@ -25,7 +25,7 @@ namespace CalnoVex
                 // IFirebaseAnlService, the type DependencyService lookups use. The other two
                 // services rely on the same typing.
                 IFirebaseAnlService analyticsService = new AndroidFirebaseAnlService();
-                CalnoVexFirebaseUtils.Analytics = analyticsService;
+                XFComFirebaseUtils.Analytics = analyticsService;
                 DependencyService.RegisterSingleton(analyticsService);
             }
 
@@ -33,7 +33,7 @@ namespace CalnoVex
             if (message)
             {
                 IFirebaseMessageService messageService = new AndroidFirebaseMessageService();
-                CalnoVexFirebaseUtils.Message = messageService;
+                XFComFirebaseUtils.Message = messageService;
                 DependencyService.RegisterSingleton(messageService);
             }
 
@@ -41,7 +41,7 @@ namespace CalnoVex
             if (remoteConfig)
             {
                 IFirebaseRemoteConfigService configService = new AndroidFirebaseRemoteConfigService();
-                CalnoVexFirebaseUtils.Config = configService;
+                XFComFirebaseUtils.Config = configService;
                 // Runs before registration, so DependencyService only hands out an initialized
                 // instance. Null defaults are passed on unchanged.
                 configService.Initialize(remoteConfigFetchInterval, remoteConfigDefaults);

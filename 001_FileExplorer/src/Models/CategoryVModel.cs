@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.XFComExtensions;
+using static System.XFComExtensions;
 using FileExplorer.Services;
 
 namespace FileExplorer.Models

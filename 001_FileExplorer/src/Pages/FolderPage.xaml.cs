@@ -10,7 +10,7 @@ using FileExplorer.Services;
 using Syncfusion.ListView.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static XFCom.XFCommonUtils.Ui;
+using static XFCom.XFCommonUtils;
 
 namespace FileExplorer.Pages
 {
@@ -41,7 +41,7 @@ namespace FileExplorer.Pages
             {
                 if (folders.Count == 0)
                 {
-                    ShowToast("fileAccessDenied".Loc());
+                    Ui.ShowToast("fileAccessDenied".Loc());
                     await Navigation.PopModalAsync();
                     return;
                 }
@@ -82,7 +82,7 @@ namespace FileExplorer.Pages
             }
             catch (Exception)
             {
-                ShowToast("fileAccessDenied".Loc());
+                Ui.ShowToast("fileAccessDenied".Loc());
                 // On failure the unreadable folder is dropped and its parent listed instead; once
                 // the stack empties, the empty check toasts and closes the page.
                 folders.Pop();

@@ -23,6 +23,8 @@ using Size = Android.Util.Size;
 using Uri = Android.Net.Uri;
 using ImageSource = Xamarin.Forms.ImageSource;
 
+[assembly: Xamarin.Forms.Dependency(typeof(AndroidFileSystemService))]
+
 namespace FileExplorer.Droid.Services
 {
     public class AndroidFileSystemService : IPlatformFileSystemService
@@ -82,8 +84,8 @@ namespace FileExplorer.Droid.Services
                 // Primary shared storage lives under /storage/emulated, so any other root counts
                 // as an SD card.
                 var type = path.ToLower().Contains("emulated")
-                    ? FileDriveType.Internal
-                    : FileDriveType.Sd;
+                    ? FileDriveType.Primary
+                    : FileDriveType.External;
                 result.Add(new PlatformDrive()
                 {
                     Name = type.ToString(), Path = path, IsFolder = true, Type = type, FreeSpace = driveRoot.FreeSpace,
@@ -110,7 +112,7 @@ namespace FileExplorer.Droid.Services
                     result.Add(new PlatformDrive()
                     {
                         Name = v.MediaStoreVolumeName, Path = v.Directory.AbsolutePath, IsFolder = true,
-                        Type = v.IsPrimary ? FileDriveType.Internal : FileDriveType.Sd, Capacity = directory.TotalSpace,
+                        Type = v.IsPrimary ? FileDriveType.Primary : FileDriveType.External, Capacity = directory.TotalSpace,
                         FreeSpace = directory.FreeSpace
                     });
                 }

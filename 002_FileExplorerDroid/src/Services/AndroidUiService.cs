@@ -9,6 +9,8 @@ using Environment = Android.OS.Environment;
 using File = Java.IO.File;
 using Uri = Android.Net.Uri;
 
+[assembly: Xamarin.Forms.Dependency(typeof(AndroidUiService))]
+
 namespace FileExplorer.Droid.Services
 {
     public class AndroidUiService : IUtilsService

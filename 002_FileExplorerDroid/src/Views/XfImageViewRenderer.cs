@@ -6,6 +6,8 @@ using FileExplorer.Views;
 using Xamarin.Forms.Platform.Android;
 using View = Android.Views.View;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(XfImageView), typeof(XfImageViewRenderer))]
+
 namespace FileExplorer.Droid.Views
 {
     /// <summary>

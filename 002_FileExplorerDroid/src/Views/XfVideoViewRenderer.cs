@@ -14,6 +14,8 @@ using Xamarin.Forms.Platform.Android;
 using File = Java.IO.File;
 using View = Android.Views.View;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(XfVideoView), typeof(XfVideoViewRenderer))]
+
 namespace FileExplorer.Droid.Views
 {
     /// <summary>

@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using XFCom;
-using XFCom.XFCommonUtils;
+using static XFCom.XFCommonUtils;
 
 namespace FileExplorer.Pages.Viewers
 {
@@ -165,7 +165,7 @@ namespace FileExplorer.Pages.Viewers
 			string folder = null;
 			// Non-file URIs are extracted into the first drive's existing Download folder,
 			// creating one on the first drive if none exists.
-			if (Uri.TryCreate(file.Path, UriKind.RelativeOrAbsolute, out var uri) && uri.Scheme != "file")
+			if (Uri.TryCreate(file.Path, UriKind.Absolute, out var uri) && uri.Scheme != "file")
 			{
 				var drives = await App.PlatformFileSystem.GetDrivesAsync();
 				if (drives.Count == 0)

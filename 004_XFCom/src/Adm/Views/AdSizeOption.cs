@@ -19,6 +19,6 @@ namespace XFCom.Adm.Views
         /// Marked Obsolete, so uses draw a compiler warning.
         /// </summary>
         [Obsolete] SmartBanner,
-        WideSkyscrapper,
+        WideSkyscraper,
     }
 }

@@ -6,12 +6,12 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace CalnoVex.ObreRex.Views
+namespace XFCom.ObreRex.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RewardUnlockView : ContentView
     {
-        private CalnoVex.Views.ImageResourceExtension lightRaySrc;
+        private XFCom.Views.ImageResourceExtension lightRaySrc;
 
         //
         // Returned task will have a result value of True when closed via OnBackRequested,
@@ -53,7 +53,7 @@ namespace CalnoVex.ObreRex.Views
             // The image resource is created once and reused by every later ShowAsync.
             if (lightRaySrc == null)
             {
-                lightRaySrc = CalnoVexObreRexUtils.CreateLightrayImageResource();
+                lightRaySrc = XFComObreRexUtils.CreateLightrayImageResource();
             }
 
             imgLightRay.Source = lightRaySrc.ProvideValue();

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using XFCom.ObreRex;
 
-using XFCommonUtils;
+using XFCom;
 
 using XFCom.Services;
 

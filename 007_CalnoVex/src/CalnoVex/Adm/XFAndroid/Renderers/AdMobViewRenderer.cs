@@ -1,16 +1,16 @@
-using CalnoVex.Adm.Views;
+using XFCom.Adm.Views;
 using Android.Gms.Ads;
 using Android.Widget;
 using Java.Lang;
 using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms;
 using Android.Content;
-using CalnoVex.Adm.XFAndroid.Renderers;
+using XFCom.Adm.XFAndroid.Renderers;
 using System.ComponentModel;
 using Android.Views;
 
 [assembly: ExportRenderer(typeof(AdMobView), typeof(AdMobViewRenderer))]
-namespace CalnoVex.Adm.XFAndroid.Renderers;
+namespace XFCom.Adm.XFAndroid.Renderers;
 
 /// <summary>
 /// Hosts an AdView for an AdMobView; with no ad unit id the element is hidden and no native view is

@@ -4,10 +4,10 @@ using Android.App;
 using Android.Gms.Ads;
 using Android.Gms.Ads.AppOpen;
 using Android.Runtime;
-using CalnoVex.Platforms;
-using CalnoVex.Services;
+using XFCom;
+using XFCom.Services;
 
-namespace CalnoVex.Adm.XFAndroid.Services;
+namespace XFCom.Adm.XFAndroid.Services;
 
 /// <summary>
 /// Loads one app-open ad at a time and shows it, completing ShowAsync only when the ad is dismissed
@@ -45,7 +45,7 @@ public class AndroidAppOpenAdService : IAppOpenAdService
         adLoadTcs = new TaskCompletionSource<AppOpenAd>();
         // A failed load completes the task with null, so currAd stays null and IsAvailable stays
         // false.
-        AppOpenAd.Load(CalnoVexAndroidUtils.Context, UnitId, new AdRequest.Builder().Build(), Orientation, new AdLoadCallback(adLoadTcs));
+        AppOpenAd.Load(XFComAndroidUtils.Context, UnitId, new AdRequest.Builder().Build(), Orientation, new AdLoadCallback(adLoadTcs));
         AppOpenAd ad = await adLoadTcs.Task;
         currAd = ad;
         // Cleared after the load finishes so the next InitAsync starts a fresh request.
@@ -57,7 +57,7 @@ public class AndroidAppOpenAdService : IAppOpenAdService
         if (IsAdShowing)
             throw new InvalidOperationException("Ad is already showing");
 
-        var act = CalnoVexAndroidUtils.Activity;
+        var act = XFComAndroidUtils.Activity;
 
         if (act is null)
             throw new InvalidOperationException("Activity is not set. Make sure Service Initialization was correctly called.");

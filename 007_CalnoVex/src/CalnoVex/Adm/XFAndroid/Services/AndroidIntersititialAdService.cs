@@ -1,13 +1,13 @@
 using System;
 using System.Threading.Tasks;
-using CalnoVex.Platforms;
+using XFCom;
 using Android.Gms.Ads.Interstitial;
 using Android.App;
 using Android.Gms.Ads;
 using Android.Runtime;
-using CalnoVex.Adm.Services;
+using XFCom.Adm.Services;
 
-namespace CalnoVex.Adm.XFAndroid.Services;
+namespace XFCom.Adm.XFAndroid.Services;
 
 /// <summary>
 /// Loads one interstitial ad at a time and shows it, completing ShowAsync only when the ad is
@@ -42,7 +42,7 @@ public class AndroidIntersititialAdService : IIntersititialAdService
         AdRequest request = new AdRequest.Builder().Build();
         adLoadTcs = new TaskCompletionSource<InterstitialAd>();
         // Failure to load completes the task with null, leaving currAd null.
-        InterstitialAd.Load(CalnoVexAndroidUtils.Context, UnitId, request, new AdLoadCallback(adLoadTcs));
+        InterstitialAd.Load(XFComAndroidUtils.Context, UnitId, request, new AdLoadCallback(adLoadTcs));
         InterstitialAd ad = await adLoadTcs.Task;
         currAd = ad;
         // Reset after completion so later calls can start a new load.
@@ -54,7 +54,7 @@ public class AndroidIntersititialAdService : IIntersititialAdService
         if (IsAdShowing)
             throw new InvalidOperationException("Ad is showing");
 
-        var act = CalnoVexAndroidUtils.Activity;
+        var act = XFComAndroidUtils.Activity;
 
         if (act is null)
             throw new InvalidOperationException("Activity is not set. Make sure Service Initialization was correctly called.");
