@@ -1,0 +1,65 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Android.Content;
+using Android.StandIn;
+using FileExplorer.Droid;
+
+namespace FileExplorer.Tests
+{
+    // Launches the app as MainActivity joins it, on a fresh stand-in device folder, and drives its screen
+    // as a user would.
+    public class AppSession
+    {
+        public string Storage { get; }
+        public string Shown { get; private set; }
+        public int? ExitCode { get; private set; }
+
+        // fill gets the primary storage folder to put files in; a file path becomes the intent's content:// data.
+        public AppSession(Action<string> fill = null, string intentFile = null)
+        {
+            StandInDevice.Root = Path.Combine(Path.GetTempPath(), "fe-device-" + Guid.NewGuid().ToString("N"));
+            StandInDevice.ExitHook = code => ExitCode = code;
+            StandInDevice.Quiet = true;
+            StandInDevice.ClearEvents();
+            FileExplorer.Pages.SplashPage.FirstRun = true;
+            Storage = StandInDevice.PrimaryStorage;
+            fill?.Invoke(Storage);
+            var intent = new Intent(Intent.ActionMain);
+            if (intentFile != null)
+            {
+                intent.SetData(Android.Net.Uri.Parse("content://test" + Path.GetFullPath(intentFile)));
+            }
+            ActivityHost.Start(typeof(MainActivity), intent);
+            Shown = Screen.Render();
+        }
+
+        public string Render() => Shown = Screen.Render();
+
+        // Taps the numbered thing nearest before the first appearance of text on the screen.
+        public string Tap(string text) => Shown = Screen.Tap(Number(text));
+
+        public string Type(string text, string typed) => Shown = Screen.Type(Number(text), typed);
+
+        public string Toggle(string text) => Shown = Screen.Toggle(Number(text));
+
+        public string Back() => Shown = Screen.Back();
+
+        public string Pull() => Shown = Screen.Pull();
+
+        public string Wait(double seconds) => Shown = Screen.Wait(seconds);
+
+        public string Events => string.Join("\n", StandInDevice.Events);
+
+        int Number(string text)
+        {
+            var line = Shown.Split('\n').FirstOrDefault(l => l.Contains(text))
+                ?? throw new InvalidOperationException($"'{text}' is not on the screen:\n{Shown}");
+            var at = line.IndexOf(text, StringComparison.Ordinal);
+            var number = Regex.Matches(line, @"\[(\d+)\]").Cast<Match>().LastOrDefault(m => m.Index <= at)
+                ?? throw new InvalidOperationException($"'{text}' cannot be tapped:\n{Shown}");
+            return int.Parse(number.Groups[1].Value);
+        }
+    }
+}
