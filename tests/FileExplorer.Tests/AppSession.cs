@@ -16,10 +16,11 @@ namespace FileExplorer.Tests
         public string Shown { get; private set; }
         public int? ExitCode { get; private set; }
 
-        // fill gets the primary storage folder to put files in; a file path becomes the intent's content:// data.
-        public AppSession(Action<string> fill = null, string intentFile = null)
+        // fill gets the primary storage folder to put files in; a file path becomes the intent's content:// data;
+        // root relaunches on an earlier session's device folder.
+        public AppSession(Action<string> fill = null, string intentFile = null, string root = null)
         {
-            StandInDevice.Root = Path.Combine(Path.GetTempPath(), "fe-device-" + Guid.NewGuid().ToString("N"));
+            StandInDevice.Root = root ?? Path.Combine(Path.GetTempPath(), "fe-device-" + Guid.NewGuid().ToString("N"));
             StandInDevice.ExitHook = code => ExitCode = code;
             StandInDevice.Quiet = true;
             StandInDevice.ClearEvents();
@@ -33,6 +34,11 @@ namespace FileExplorer.Tests
             }
             ActivityHost.Start(typeof(MainActivity), intent);
             Shown = Screen.Render();
+            // The splash closes after a timed wait that the idle check may miss.
+            for (var i = 0; i < 20 && Shown.StartsWith("== SplashPage =="); i++)
+            {
+                Shown = Screen.Render();
+            }
         }
 
         public string Render() => Shown = Screen.Render();

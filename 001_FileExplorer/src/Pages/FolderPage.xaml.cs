@@ -42,7 +42,7 @@ namespace FileExplorer.Pages
                 if (folders.Count == 0)
                 {
                     Ui.ShowToast("fileAccessDenied".Loc());
-                    await Navigation.PopModalAsync();
+                    await Navigation.PopAsync();
                     return;
                 }
 

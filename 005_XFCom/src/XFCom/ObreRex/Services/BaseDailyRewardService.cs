@@ -187,7 +187,7 @@ namespace XFCom.ObreRex.Services
             if (unixS == 0)
                 return null;
 
-            return DateTimeOffset.FromUnixTimeSeconds(unixS);
+            return DateTimeOffset.FromUnixTimeSeconds(unixS).ToLocalTime();
         }
 
 
