@@ -58,6 +58,16 @@ namespace FileExplorer.Tests
 
         public string Events => string.Join("\n", StandInDevice.Events);
 
+        // Work finishes off the main thread, so the screen is read again until the text shows on it or in the events.
+        public string Until(string text)
+        {
+            for (var i = 0; i < 50 && !(Shown + Events).Contains(text); i++)
+            {
+                Wait(0.1);
+            }
+            return Shown;
+        }
+
         int Number(string text)
         {
             var line = Shown.Split('\n').FirstOrDefault(l => l.Contains(text))

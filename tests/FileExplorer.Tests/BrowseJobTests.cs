@@ -30,7 +30,7 @@ namespace FileExplorer.Tests
             Assert.Contains("Internal storage | /  | [2] Pictures", app.Shown);
             File.WriteAllText(Path.Combine(app.Storage, "Pictures", "new.txt"), "x");
             app.Pull();
-            Assert.Contains("new.txt", Steps.Until(app, "new.txt"));
+            Assert.Contains("new.txt", app.Until("new.txt"));
 
             Assert.Contains("== Internal storage ==", Steps.Back(app, "a.txt"));
             Assert.Contains("This folder is empty", Steps.Tap(app, "Empty", "== Empty"));
@@ -57,7 +57,7 @@ namespace FileExplorer.Tests
             // With the drive itself gone there is no parent left: the page closes.
             Directory.Delete(card, true);
             app.Pull();
-            Assert.Contains("== File Explorer ==", Steps.Until(app, "Categories"));
+            Assert.Contains("== File Explorer ==", app.Until("Categories"));
             Assert.DoesNotContain("[crash]", app.Events);
         }
     }
@@ -67,7 +67,7 @@ namespace FileExplorer.Tests
         public static AppSession Start(Action<string> fill, string intentFile = null, string shown = "Categories")
         {
             var app = new AppSession(fill, intentFile);
-            Until(app, shown);
+            app.Until(shown);
             return app;
         }
 
@@ -82,24 +82,14 @@ namespace FileExplorer.Tests
         public static string Tap(AppSession app, string text, string shown)
         {
             app.Tap(text);
-            return Until(app, shown);
+            return app.Until(shown);
         }
 
         // A folder page lists its files again when it shows after a viewer or a subfolder.
         public static string Back(AppSession app, string shown)
         {
             app.Back();
-            return Until(app, shown);
-        }
-
-        // Work finishes off the main thread, so the screen is read again until the text shows.
-        public static string Until(AppSession app, string text)
-        {
-            for (var i = 0; i < 50 && !(app.Shown + app.Events).Contains(text); i++)
-            {
-                app.Wait(0.1);
-            }
-            return app.Shown;
+            return app.Until(shown);
         }
 
         // A switch's number follows its label, so AppSession.Toggle cannot find it by the label.

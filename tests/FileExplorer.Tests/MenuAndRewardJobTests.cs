@@ -52,8 +52,7 @@ namespace FileExplorer.Tests
 
         internal static void Showing(AppSession app, string text)
         {
-            Until(() => app.Render().Contains(text));
-            Assert.Contains(text, app.Shown);
+            Assert.Contains(text, app.Until(text));
         }
 
         // A reward service on a fresh device folder, as a worker run makes it.
