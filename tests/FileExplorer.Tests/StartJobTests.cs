@@ -1,3 +1,5 @@
+using System;
+using System.Diagnostics;
 using System.IO;
 using Xunit;
 
@@ -22,6 +24,27 @@ namespace FileExplorer.Tests
             Assert.Contains("Image (1)", app.Shown);
             Assert.Contains("PDF (1)", app.Shown);
             Assert.Contains("[ad] failed to load", app.Events);
+        }
+
+        // A refusal ends the process, so the start runs as its own process.
+        [Fact]
+        public void Start_StorageRefused_AlertsOpenSettingsAndExits()
+        {
+            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Launch.dll"))
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+            };
+            start.Environment["ANDROID_DEVICE_ROOT"] = Path.Combine(Path.GetTempPath(), "fe-device-" + Guid.NewGuid().ToString("N"));
+            start.Environment["ANDROID_DENY_STORAGE"] = "1";
+            using var launch = Process.Start(start);
+            var output = launch.StandardOutput.ReadToEndAsync();
+
+            Assert.True(launch.WaitForExit(30000), "the start did not end by itself");
+            Assert.Equal(0, launch.ExitCode);
+            Assert.Contains("[alert] Permission denied", output.Result);
+            Assert.Contains("[activity] android.settings.MANAGE_APP_ALL_FILES_ACCESS_PERMISSION", output.Result);
+            Assert.Contains("[alert] Waiting for permission", output.Result);
         }
     }
 }

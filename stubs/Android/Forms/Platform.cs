@@ -204,6 +204,10 @@ namespace Xamarin.Forms.Platform.Android
                 page.SendAppearing();
             }
             shown = now;
+            // Android renders the whole MainPage tree, even under a modal page, so its alerts go out too.
+            var tree = new List<Page>();
+            Collect(app.MainPage, tree);
+            tree.ForEach(page => page.IsPlatformEnabled = true);
             foreach (var page in now)
             {
                 AttachRenderers(page);
