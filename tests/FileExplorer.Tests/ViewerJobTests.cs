@@ -1,5 +1,7 @@
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Text;
 using Syncfusion.XForms.RichTextEditor;
 using Xamarin.Forms;
 using Xunit;
@@ -8,9 +10,29 @@ namespace FileExplorer.Tests
 {
     public class ViewerJobTests
     {
-        const string Pdf = "%PDF-1.4\n1 0 obj << /Type /Catalog /Pages 2 0 R >> endobj\n2 0 obj << /Type /Pages /Kids [3 0 R] /Count 1 >> endobj\n"
-            + "3 0 obj << /Type /Page /Parent 2 0 R /Contents 4 0 R >> endobj\n4 0 obj << /Length 21 >>\nstream\nBT (Hello PDF) Tj ET\nendstream\nendobj\n"
-            + "trailer << /Root 1 0 R >>\n%%EOF\n";
+        // Two pages with Flate-compressed content streams, as other programs write PDFs.
+        static void WriteFlatePdf(string path, params string[] pages)
+        {
+            var pdf = new MemoryStream();
+            void Put(string text) => pdf.Write(Encoding.Latin1.GetBytes(text));
+            Put("%PDF-1.4\n1 0 obj << /Type /Catalog /Pages 2 0 R >> endobj\n2 0 obj << /Type /Pages /Kids [4 0 R 6 0 R] /Count 2 >> endobj\n"
+                + "3 0 obj << /Type /Font /Subtype /Type1 /BaseFont /Helvetica >> endobj\n");
+            for (var i = 0; i < pages.Length; i++)
+            {
+                var packed = new MemoryStream();
+                using (var zlib = new ZLibStream(packed, CompressionLevel.Optimal))
+                {
+                    zlib.Write(Encoding.Latin1.GetBytes(pages[i]));
+                }
+                var bytes = packed.ToArray();
+                Put($"{4 + 2 * i} 0 obj << /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Resources << /Font << /F1 3 0 R >> >> /Contents {5 + 2 * i} 0 R >> endobj\n"
+                    + $"{5 + 2 * i} 0 obj << /Length {bytes.Length} /Filter /FlateDecode >>\nstream\n");
+                pdf.Write(bytes);
+                Put("\nendstream\nendobj\n");
+            }
+            Put("trailer << /Size 8 /Root 1 0 R >>\n%%EOF\n");
+            File.WriteAllBytes(path, pdf.ToArray());
+        }
 
         static void Write(string folder, params string[] nameAndText)
         {
@@ -54,10 +76,11 @@ namespace FileExplorer.Tests
         {
             var app = Steps.Drive(s =>
             {
-                Write(s, "a.pdf", Pdf, "bad.docx", "not a zip");
+                WriteFlatePdf(Path.Combine(s, "a.pdf"), "BT /F1 12 Tf 50 800 Td (Invoice number 42) Tj 0 -20 Td (Total due) Tj ET", "BT /F1 12 Tf 50 800 Td (Page two) Tj ET");
+                Write(s, "bad.docx", "not a zip");
                 Steps.Zip(Path.Combine(s, "w.docx"), "word/document.xml", "<w:document xmlns:w=\"w\"><w:p><w:t>Hello Word</w:t></w:p></w:document>");
             }, "w.docx");
-            Assert.Contains("1 page\nHello PDF", Steps.Tap(app, "a.pdf", "Hello PDF"));
+            Assert.Contains("2 pages\nInvoice number 42\nTotal due\nPage two", Steps.Tap(app, "a.pdf", "Page two"));
             Steps.Back(app, "w.docx");
             Assert.Contains("1 page\nHello Word", Steps.Tap(app, "w.docx", "Hello Word"));
             Steps.Back(app, "bad.docx");

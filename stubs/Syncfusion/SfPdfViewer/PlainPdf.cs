@@ -1,10 +1,9 @@
-// Stand-in for the vendor's PDF engine: writes and reads plain, uncompressed PDFs of text lines (Helvetica).
+// Stand-in for the vendor's PDF engine: writes plain, uncompressed PDFs of text lines (Helvetica, WinAnsi: Latin-1).
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Text.RegularExpressions;
 
 namespace Syncfusion.Pdf
 {
@@ -34,7 +33,7 @@ namespace Syncfusion.Pdf
             {
                 "<< /Type /Catalog /Pages 2 0 R >>",
                 "<< /Type /Pages /Kids [" + string.Join(" ", pages.Select((p, i) => (4 + 2 * i) + " 0 R")) + "] /Count " + pages.Count + " >>",
-                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>"
+                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>"
             };
             for (var i = 0; i < pages.Count; i++)
             {
@@ -61,57 +60,11 @@ namespace Syncfusion.Pdf
             output.Write(bytes, 0, bytes.Length);
         }
 
-        // Returns the page count and the lines shown by Tj/TJ in the uncompressed content streams.
-        public static (int Pages, List<string> Lines) Read(Stream input)
-        {
-            var memory = new MemoryStream();
-            input.CopyTo(memory);
-            var text = Latin1.GetString(memory.ToArray());
-            if (!text.StartsWith("%PDF-"))
-            {
-                throw new InvalidDataException("Not a PDF document.");
-            }
-            var pages = Regex.Matches(text, @"/Type\s*/Page(?![A-Za-z])").Count;
-            var lines = new List<string>();
-            foreach (Match obj in Regex.Matches(text, @"\bobj\b(.*?)\bendobj\b", RegexOptions.Singleline))
-            {
-                var body = obj.Groups[1].Value;
-                if (!body.Contains("stream") || body.Contains("/Filter"))
-                {
-                    continue;
-                }
-                foreach (Match op in Regex.Matches(body, @"(\((?:\\.|[^\\)])*\)|\[(?:\\.|[^\]\\])*\])\s*(Tj|TJ|'|"")", RegexOptions.Singleline))
-                {
-                    lines.Add(string.Concat(Regex.Matches(op.Groups[1].Value, @"\(((?:\\.|[^\\)])*)\)", RegexOptions.Singleline).Cast<Match>().Select(m => Unescape(m.Groups[1].Value))));
-                }
-            }
-            return (pages, lines);
-        }
-
         static string Escape(string line)
         {
             // Helvetica's standard encoding covers Latin-1 only; other characters become '?'.
             var chars = line.Select(c => c > 255 ? '?' : c);
             return string.Concat(chars).Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)").Replace("\r", "").Replace("\t", "    ");
-        }
-
-        static string Unescape(string s)
-        {
-            return Regex.Replace(s, @"\\([0-7]{1,3}|\r?\n|.)", m =>
-            {
-                var e = m.Groups[1].Value;
-                switch (e[0])
-                {
-                    case 'n': return "\n";
-                    case 'r': return "\r";
-                    case 't': return "\t";
-                    case 'b': return "\b";
-                    case 'f': return "\f";
-                    case '\r':
-                    case '\n': return "";
-                    default: return char.IsDigit(e[0]) ? ((char)Convert.ToInt32(e, 8)).ToString() : e;
-                }
-            }, RegexOptions.Singleline);
         }
     }
 }

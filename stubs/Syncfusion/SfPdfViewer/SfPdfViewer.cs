@@ -1,6 +1,7 @@
-// Stand-in for the vendor's SfPdfViewer: shows a PDF's page count and the text it can read, as labels.
+// Stand-in for the vendor's SfPdfViewer: shows a PDF's page count and each page's text, as labels; PdfPig reads the PDF.
 using System.IO;
-using Syncfusion.Pdf;
+using System.Linq;
+using UglyToad.PdfPig.DocumentLayoutAnalysis.TextExtractor;
 using Xamarin.Forms;
 
 namespace Syncfusion.SfPdfViewer.XForms
@@ -9,20 +10,26 @@ namespace Syncfusion.SfPdfViewer.XForms
     {
         public void LoadDocument(Stream stream)
         {
-            // The viewer owns the stream it is handed, so it closes it once read.
-            var (pages, lines) = PlainPdf.Read(stream);
+            // PdfPig needs a seekable stream; the viewer owns the stream it is handed, so it closes it once read.
+            var memory = new MemoryStream();
+            stream.CopyTo(memory);
             stream.Dispose();
-            Content = new ScrollView
+            using (var pdf = UglyToad.PdfPig.PdfDocument.Open(memory.ToArray()))
             {
-                Content = new StackLayout
+                var pages = pdf.NumberOfPages;
+                var text = string.Join("\n", pdf.GetPages().Select(p => ContentOrderTextExtractor.GetText(p)));
+                Content = new ScrollView
                 {
-                    Children =
+                    Content = new StackLayout
                     {
-                        new Label { Text = pages == 1 ? "1 page" : pages + " pages" },
-                        new Label { Text = string.Join("\n", lines) }
+                        Children =
+                        {
+                            new Label { Text = pages == 1 ? "1 page" : pages + " pages" },
+                            new Label { Text = text }
+                        }
                     }
-                }
-            };
+                };
+            }
         }
     }
 }
