@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace FileExplorer.Tests
@@ -28,7 +29,7 @@ namespace FileExplorer.Tests
 
         // A refusal ends the process, so the start runs as its own process.
         [Fact]
-        public void Start_StorageRefused_AlertsOpenSettingsAndExits()
+        public async Task Start_StorageRefused_AlertsOpenSettingsAndExits()
         {
             var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Launch.dll"))
             {
@@ -42,9 +43,10 @@ namespace FileExplorer.Tests
 
             Assert.True(launch.WaitForExit(30000), "the start did not end by itself");
             Assert.Equal(0, launch.ExitCode);
-            Assert.Contains("[alert] Permission denied", output.Result);
-            Assert.Contains("[activity] android.settings.MANAGE_APP_ALL_FILES_ACCESS_PERMISSION", output.Result);
-            Assert.Contains("[alert] Waiting for permission", output.Result);
+            var shown = await output;
+            Assert.Contains("[alert] Permission denied", shown);
+            Assert.Contains("[activity] android.settings.MANAGE_APP_ALL_FILES_ACCESS_PERMISSION", shown);
+            Assert.Contains("[alert] Waiting for permission", shown);
         }
     }
 }
