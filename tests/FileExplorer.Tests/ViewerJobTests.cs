@@ -10,12 +10,13 @@ namespace FileExplorer.Tests
 {
     public class ViewerJobTests
     {
-        // Two pages with Flate-compressed content streams, as other programs write PDFs.
+        // Pages with Flate-compressed content streams, as other programs write PDFs.
         static void WriteFlatePdf(string path, params string[] pages)
         {
             var pdf = new MemoryStream();
             void Put(string text) => pdf.Write(Encoding.Latin1.GetBytes(text));
-            Put("%PDF-1.4\n1 0 obj << /Type /Catalog /Pages 2 0 R >> endobj\n2 0 obj << /Type /Pages /Kids [4 0 R 6 0 R] /Count 2 >> endobj\n"
+            var kids = string.Join(" ", pages.Select((p, i) => $"{4 + 2 * i} 0 R"));
+            Put($"%PDF-1.4\n1 0 obj << /Type /Catalog /Pages 2 0 R >> endobj\n2 0 obj << /Type /Pages /Kids [{kids}] /Count {pages.Length} >> endobj\n"
                 + "3 0 obj << /Type /Font /Subtype /Type1 /BaseFont /Helvetica >> endobj\n");
             for (var i = 0; i < pages.Length; i++)
             {
@@ -30,7 +31,7 @@ namespace FileExplorer.Tests
                 pdf.Write(bytes);
                 Put("\nendstream\nendobj\n");
             }
-            Put("trailer << /Size 8 /Root 1 0 R >>\n%%EOF\n");
+            Put($"trailer << /Size {4 + 2 * pages.Length} /Root 1 0 R >>\n%%EOF\n");
             File.WriteAllBytes(path, pdf.ToArray());
         }
 

@@ -62,7 +62,7 @@ namespace Syncfusion.Pdf
 
         static string Escape(string line)
         {
-            // Helvetica's standard encoding covers Latin-1 only; other characters become '?'.
+            // WinAnsi covers Latin-1 only; other characters become '?'.
             var chars = line.Select(c => c > 255 ? '?' : c);
             return string.Concat(chars).Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)").Replace("\r", "").Replace("\t", "    ");
         }

@@ -14,22 +14,19 @@ namespace Syncfusion.SfPdfViewer.XForms
             var memory = new MemoryStream();
             stream.CopyTo(memory);
             stream.Dispose();
-            using (var pdf = UglyToad.PdfPig.PdfDocument.Open(memory.ToArray()))
+            using var pdf = UglyToad.PdfPig.PdfDocument.Open(memory.ToArray());
+            var pages = pdf.NumberOfPages;
+            Content = new ScrollView
             {
-                var pages = pdf.NumberOfPages;
-                var text = string.Join("\n", pdf.GetPages().Select(p => ContentOrderTextExtractor.GetText(p)));
-                Content = new ScrollView
+                Content = new StackLayout
                 {
-                    Content = new StackLayout
+                    Children =
                     {
-                        Children =
-                        {
-                            new Label { Text = pages == 1 ? "1 page" : pages + " pages" },
-                            new Label { Text = text }
-                        }
+                        new Label { Text = pages == 1 ? "1 page" : pages + " pages" },
+                        new Label { Text = string.Join("\n", pdf.GetPages().Select(p => ContentOrderTextExtractor.GetText(p))) }
                     }
-                };
-            }
+                }
+            };
         }
     }
 }
