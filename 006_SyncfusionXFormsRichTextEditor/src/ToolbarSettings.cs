@@ -42,13 +42,8 @@ namespace Syncfusion.XForms.RichTextEditor
         internal static readonly BindableProperty ToolbarLineSeparatorColorProperty =
             BindableProperty.Create("ToolbarLineSeparatorColor", typeof(Color), typeof(ToolbarSettings), Color.LightGray,
                 propertyChanged: OnToolbarDividerColorChanged);
-        /// <summary>
-        /// Registered under the name "ToolbarLineSeparatorColor", the same name as
-        /// ToolbarLineSeparatorColorProperty, so anything that looks a property up by name reaches
-        /// both.
-        /// </summary>
         internal static readonly BindableProperty PopupBorderColorProperty =
-            BindableProperty.Create("ToolbarLineSeparatorColor", typeof(Color), typeof(ToolbarSettings), Color.LightGray,
+            BindableProperty.Create("PopupBorderColor", typeof(Color), typeof(ToolbarSettings), Color.LightGray,
                 propertyChanged: OnPopupBorderColorChanged);
         /// <summary>
         /// Its change handler only acts when the bindable is an SfRichTextEditor, which then copies

@@ -43,10 +43,20 @@ namespace FileExplorer.Tests
             }
             Assert.Equal(1, Count(app.Events, "[ad] shown " + XFComAdmUtils.TestInterstitialAdUnitId));
 
-            var page = new ContentPage { Content = new StackLayout { Children = { new AdMobView { AdUnitId = XFComAdmUtils.TestBannerAdUnitId, AdSize = AdSizeOption.Banner }, new AdMobView() } } };
+            var banner = new AdMobView { AdUnitId = XFComAdmUtils.TestBannerAdUnitId, AdSize = AdSizeOption.Banner };
+            var later = new AdMobView();
+            var page = new ContentPage { Content = new StackLayout { Children = { banner, later } } };
             StandInDevice.MainLooper.Send(() => Application.Current.MainPage.Navigation.PushModalAsync(page));
             Assert.Contains($"ad banner {XFComAdmUtils.TestBannerAdUnitId} 320x50", app.Render());
             Assert.Single(Regex.Matches(app.Shown, "ad banner"));
+
+            // A unit id given later shows the hidden banner; a new size gets a new view, as an AdView takes it once.
+            StandInDevice.MainLooper.Send(() =>
+            {
+                later.AdUnitId = XFComAdmUtils.TestBannerAdUnitId;
+                banner.AdSize = AdSizeOption.LargeBanner;
+            });
+            Assert.Contains($"ad banner {XFComAdmUtils.TestBannerAdUnitId} 320x100\nad banner {XFComAdmUtils.TestBannerAdUnitId} 468x60", app.Render());
         }
 
         [Fact]

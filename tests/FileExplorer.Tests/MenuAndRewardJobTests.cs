@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Threading.Tasks;
 using Android.StandIn;
 using Xamarin.Forms;
 using Xunit;
@@ -100,6 +101,12 @@ namespace FileExplorer.Tests
             Screen.Tap(int.Parse(Regex.Matches(app.Shown, @"\[(\d+)\] 🔒").Last().Groups[1].Value));
             Assert.Contains("New kaomoji unlocked!", app.Render());
             Assert.Equal(11, XFComObreRexUtils.DailyRewardService.UnlockedIndices.Count);
+            // A second quick tap lands on a card before the pick panel hides, with no reward left.
+            StandInDevice.MainLooper.Send(() => ((Page)Application.Current.MainPage.Navigation.ModalStack.Last()).FindByName<View>("PickPanel").IsVisible = true);
+            Screen.Tap(int.Parse(Regex.Matches(app.Render(), @"\[(\d+)\] 🔒").Last().Groups[1].Value));
+            Assert.DoesNotContain("[crash]", app.Events);
+            Assert.Equal(11, XFComObreRexUtils.DailyRewardService.UnlockedIndices.Count);
+            app.Render();
             app.Tap("New kaomoji unlocked!");
             Showing(app, "Come back in ");
             Assert.Matches(@"Come back in \d\d:\d\d:\d\d for a new kaomoji", app.Shown);
@@ -163,6 +170,17 @@ namespace FileExplorer.Tests
                 s.SetUnlockTimestamps();
                 Assert.Equal(DateTimeOffset.Now.Date.AddDays(1).AddHours(6), s.NextUnlockTime.Value.LocalDateTime);
             });
+            // One reset hour, or none, is a single range: the next unlock is that hour, or a day on.
+            AtHour(13, () =>
+            {
+                Fresh();
+                foreach (var (hours, next) in new[] { (new[] { 6 }, 30), (new int[0], 37) })
+                {
+                    var s = new AndroidDailyRewardService(new ThreeRewards { ResetHours = hours });
+                    Assert.True(Task.Run(s.SetUnlockTimestamps).Wait(5000));
+                    Assert.Equal(DateTimeOffset.Now.Date.AddHours(next), s.NextUnlockTime.Value.LocalDateTime);
+                }
+            });
         }
 
         [Fact]
@@ -216,6 +234,17 @@ namespace FileExplorer.Tests
                     Assert.False(s.ShouldSendNotification);
                 });
             }
+            // With one reset hour every hour shares one range, so a day since the last one makes it due.
+            AtHour(13, () =>
+            {
+                Fresh();
+                var s = new AndroidDailyRewardService(new ThreeRewards { ResetHours = new[] { 6 } });
+                s.FirstRun = DateTimeOffset.Now.AddDays(-3);
+                s.LastNotfTime = DateTimeOffset.Now.AddHours(-2);
+                Assert.False(s.ShouldSendNotification);
+                s.LastNotfTime = DateTimeOffset.Now.AddHours(-25);
+                Assert.True(s.ShouldSendNotification);
+            });
         }
     }
 }

@@ -37,6 +37,14 @@ namespace FileExplorer.Tests
             Assert.DoesNotContain("c.txt", found);
 
             Assert.Contains("== B.txt ==", Steps.Tap(app, "| B.txt", "Characters"));
+
+            // A search that faults, as one started before its page has loaded the drives, toasts and stops.
+            StandInDevice.MainLooper.Send(() => Xamarin.Forms.Application.Current.MainPage.Navigation.PushModalAsync(new FileExplorer.Pages.SearchPage()));
+            app.Render();
+            app.Tap("(Search)");
+            app.Until("Search failed");
+            Assert.Contains("[toast] Search failed", app.Events);
+            Assert.Contains("(Search)", app.Render());
         }
 
         [Fact]

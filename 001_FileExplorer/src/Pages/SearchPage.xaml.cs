@@ -132,7 +132,7 @@ namespace FileExplorer.Pages
             }
         }
 
-        void SearchFiles(object sender, EventArgs e)
+        async void SearchFiles(object sender, EventArgs e)
         {
             try
             {
@@ -142,12 +142,17 @@ namespace FileExplorer.Pages
                 }
                 else
                 {
-                    SearchAsync();
+                    var search = SearchAsync();
+                    // Shows the stop button while the search runs; awaiting it brings its faults to
+                    // the catch below.
+                    UpdateUiState();
+                    await search;
                 }
             }
             catch
             {
                 Ui.ShowToast("searchError".Loc());
+                StopSearching();
             }
             finally
             {

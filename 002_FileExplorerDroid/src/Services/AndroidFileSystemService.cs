@@ -166,7 +166,8 @@ namespace FileExplorer.Droid.Services
         public async Task<List<PlatformFile>> ListFilesAsync(string path)
         {
             var root = new File(path);
-            File[] files = await root.ListFilesAsync();
+            // Android gives null for a missing or unreadable folder; callers take the exception as denied.
+            File[] files = await root.ListFilesAsync() ?? throw new Java.IO.IOException("Cannot list " + path);
             var result = new List<PlatformFile>();
             foreach (File file in files)
             {

@@ -25,14 +25,14 @@ namespace FileExplorer.Droid.Views
 
             if (e.OldElement != null)
             {
-                // The native view belongs to the element being detached, so it is disposed here; a
-                // new one is only created below when Control is null.
+                // The native view belongs to the element being detached, so it is disposed here and
+                // a new one is created below.
                 Control?.Dispose();
             }
 
             if (e.NewElement != null)
             {
-                if (Control == null)
+                if (Control == null || e.OldElement != null)
                 {
                     var image = new Android.Widget.ImageView(Context);
                     image.SetScaleType(Android.Widget.ImageView.ScaleType.CenterInside);

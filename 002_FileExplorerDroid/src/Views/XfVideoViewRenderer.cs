@@ -38,7 +38,8 @@ namespace FileExplorer.Droid.Views
 
             if (e.NewElement != null)
             {
-                if (Control == null)
+                // A disposed view of the old element is replaced too.
+                if (Control == null || e.OldElement != null)
                 {
                     var video = new ScaledVideoView(Context, this);
                     SetNativeControl(video);

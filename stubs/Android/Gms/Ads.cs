@@ -129,8 +129,21 @@ namespace Android.Gms.Ads
         {
         }
 
-        public AdSize AdSize { get; set; }
-        public string AdUnitId { get; set; }
+        AdSize adSize;
+        string adUnitId;
+
+        // As on Android, each may be set only once on a view.
+        public AdSize AdSize
+        {
+            get => adSize;
+            set => adSize = adSize == null ? value : throw new Java.Lang.Exception("The ad size can only be set once on AdView.");
+        }
+
+        public string AdUnitId
+        {
+            get => adUnitId;
+            set => adUnitId = adUnitId == null ? value : throw new Java.Lang.Exception("The ad unit ID can only be set once on AdView.");
+        }
 
         public void LoadAd(AdRequest request) => StandInDevice.Report("ad", $"banner {AdUnitId} {AdSize}");
 

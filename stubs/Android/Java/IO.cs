@@ -26,9 +26,9 @@ namespace Java.IO
 
         public long LastModified() => new DateTimeOffset(System.IO.File.GetLastWriteTimeUtc(AbsolutePath)).ToUnixTimeMilliseconds();
 
-        // Android gives null for a missing or unreadable folder; here the listing throws, which the caller's code reaches either way.
+        // Android gives null for a missing or unreadable folder.
         public Task<File[]> ListFilesAsync() =>
-            Task.Run(() => Directory.GetFileSystemEntries(AbsolutePath).Select(p => new File(p)).ToArray());
+            Task.Run(() => Directory.Exists(AbsolutePath) ? Directory.GetFileSystemEntries(AbsolutePath).Select(p => new File(p)).ToArray() : null);
     }
 }
 

@@ -36,5 +36,9 @@ namespace Java.Net
         public HttpURLConnection(string spec) : base(spec)
         {
         }
+
+        public void Disconnect()
+        {
+        }
     }
 }

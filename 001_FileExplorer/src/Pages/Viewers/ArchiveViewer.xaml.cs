@@ -38,8 +38,9 @@ namespace FileExplorer.Pages.Viewers
 				SetLoading(true);
 				files = await ReadArchiveAsync(file);
 
-				ShowFiles();
+				// ShowFiles comes last, so an empty archive keeps its extract button disabled.
 				SetLoading(false);
+				ShowFiles();
 			}
 			catch
 			{
@@ -171,6 +172,7 @@ namespace FileExplorer.Pages.Viewers
 				if (drives.Count == 0)
 				{
 					await DisplayAlert("Error", "zipErrorNoDrive".Loc(), "ok".Loc());
+					SetLoading(false);
 					return;
 				}
 

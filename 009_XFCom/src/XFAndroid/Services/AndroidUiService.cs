@@ -76,9 +76,17 @@ namespace XFCom.XFAndroid.Services
 		{
 			var url = new URL(src);
 			HttpURLConnection connection = (HttpURLConnection)url.OpenConnection();
-			connection.DoInput = true;
-			await connection.ConnectAsync();
-			return await BitmapFactory.DecodeStreamAsync(connection.InputStream);
+			try
+			{
+				connection.DoInput = true;
+				await connection.ConnectAsync();
+				using (var input = connection.InputStream)
+					return await BitmapFactory.DecodeStreamAsync(input);
+			}
+			finally
+			{
+				connection.Disconnect();
+			}
 		});
 
 		public void CreateNotificationChannel(string id, string name, string desc, Android.App.NotificationImportance importance)

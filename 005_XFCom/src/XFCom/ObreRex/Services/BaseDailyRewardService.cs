@@ -96,10 +96,10 @@ namespace XFCom.ObreRex.Services
                 var currRangeIdx = GetNumRange(resets, hour);
 
 
-                // A notification is due only when the current hour lies in a different reset range
-                // than the hour of the last one. With resets 6, 12, 18, hours 7 and 11 share range
-                // 1, but 7 and 13 do not.
-                return lastNotifRangeIdx != currRangeIdx;
+                // A notification is due when the current hour lies in a different reset range than
+                // the hour of the last one, or a day after it. With resets 6, 12, 18, hours 7 and 11
+                // share range 1, but 7 and 13 do not; one reset hour makes a single range.
+                return lastNotifRangeIdx != currRangeIdx || (now - lastNotfTime.Value).TotalHours >= 24;
             }
         }
 
@@ -255,12 +255,14 @@ namespace XFCom.ObreRex.Services
             var currRange = startRange;
 
             // Steps forward an hour at a time until the hour falls in a new reset range. At 13:40
-            // with resets 6, 12, 18 this stops at 18:40 and then truncates to 18:00. With only one
-            // range the loop never ends.
+            // with resets 6, 12, 18 this stops at 18:40 and then truncates to 18:00. One reset hour
+            // (or none) makes a single range, so the step stops at that hour, or a day on.
             while (currRange == startRange)
             {
                 startTime = startTime.AddHours(1);
                 currRange = GetNumRange(rangeValues, startTime.Hour);
+                if (rangeValues.Contains(startTime.Hour) || startTime >= now.AddDays(1))
+                    break;
             }
 
             // Truncates to the whole hour so the unlock falls exactly on the reset hour.

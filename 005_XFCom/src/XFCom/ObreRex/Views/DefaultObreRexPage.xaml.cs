@@ -219,7 +219,9 @@ namespace XFCom.ObreRex.Views
             PickPanel.IsVisible = false;
 
             var unlocked = UnlockKaomoji();
-            // UnlockKaomoji returns null when no reward is available.
+            // UnlockKaomoji returns null when no reward is available, as for a second quick tap.
+            if (unlocked == null)
+                return;
             ShowResult("KaomojiNewUnlock".Loc(), unlocked.Content);
             LoadUnlockList();
         }

@@ -11,8 +11,7 @@ namespace XFCom.ObreRex.Services.Settings
 
         /// <summary>
         /// Values must be ascending, because GetNumRange takes the first boundary above an hour.
-        /// They also need at least two distinct ranges, or SetUnlockTimestamps can't find a next
-        /// range.
+        /// One hour (or none) makes a single range: the next unlock is then that hour, or a day on.
         /// </summary>
         public virtual int[] ResetHours { get; set; } = new int[]
         {

@@ -25,7 +25,7 @@ public class AdMobViewRenderer : ViewRenderer<AdMobView, AdView>
     protected override void OnElementChanged(ElementChangedEventArgs<AdMobView> e)
     {
         base.OnElementChanged(e);
-        // The native view is created only once, for the first element that arrives.
+        // The native view is created here for the first element that arrives.
         if (e.NewElement != null && Control == null)
         {
             if (string.IsNullOrEmpty(e.NewElement.AdUnitId))
@@ -47,16 +47,34 @@ public class AdMobViewRenderer : ViewRenderer<AdMobView, AdView>
         base.OnElementPropertyChanged(sender, e);
         if(e.PropertyName == AdMobView.AdUnitIdProperty.PropertyName)
         {
-            // Control is null when the view was hidden for lacking an ad unit id, so this line
-            // needs a native view to exist.
-            Control.AdUnitId = Element.AdUnitId;
+            // Control is null when the view was hidden for lacking an ad unit id.
+            ReplaceAdView();
         }
         else if(e.PropertyName == "AdSize")
         {
             // Matched by literal name rather than a property field, so renaming the property
             // breaks this branch.
-            Control.AdSize = GetAdSize();
+            ReplaceAdView();
         }
+    }
+
+    // An AdView takes its unit id and size only once, so a change gets a new view; with no unit id
+    // the element is hidden as at the start.
+    void ReplaceAdView()
+    {
+        if (string.IsNullOrEmpty(Element.AdUnitId))
+        {
+            Element.IsVisible = false;
+            return;
+        }
+        if (Control == null)
+        {
+            // Undoes the zero height that hid the element at the start.
+            Element.ClearValue(VisualElement.HeightRequestProperty);
+        }
+        Control?.Dispose();
+        SetNativeControl(CreateAdView());
+        Element.IsVisible = true;
     }
 
     AdView CreateAdView()
@@ -68,8 +86,8 @@ public class AdMobViewRenderer : ViewRenderer<AdMobView, AdView>
             LayoutParameters = new LinearLayout.LayoutParams(-1, -1)
         };
 
-        // The request is made once at creation; later unit id or size changes do not trigger a new
-        // load here.
+        // The request is made once at creation; a later unit id or size change makes a new view,
+        // which loads again.
         childView.LoadAd(new AdRequest.Builder().Build());
 
         return childView;
