@@ -93,8 +93,7 @@ namespace FileExplorer
             App.PendingOpenning = null;
             if (file == null) return null;
 
-            var speciPage = await CommonMethods.CommonAttemptOpeningFileAsync(this, file, false);
-            return speciPage;
+            return await CommonMethods.CommonAttemptOpeningFileAsync(this, file, false);
         }
 
         async Task FetchRemoteConfigAsync()
@@ -109,8 +108,7 @@ namespace FileExplorer
             // A prompt is already in progress, so this reports failure instead of asking again.
             if (isWaitingForPermission) return false;
 
-            var ensureStorageView = App.PlatformFileSystem.EnsurePermissionsAsync();
-            if (await ensureStorageView) return true;
+            if (await App.PlatformFileSystem.EnsurePermissionsAsync()) return true;
 
             isWaitingForPermission = true;
 
@@ -155,7 +153,7 @@ namespace FileExplorer
         {
             var item = e.Item as PlatformDrive;
 
-            var stack = new System.Collections.Generic.Stack<BasicPlatformFile>();
+            var stack = new Stack<BasicPlatformFile>();
             stack.Push(item);
             var folderPage = new FolderPage(stack);
             Navigation.PushAsync(folderPage);

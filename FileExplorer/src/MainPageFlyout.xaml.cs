@@ -57,14 +57,14 @@ namespace FileExplorer
 
         void DebugNotification(object sender, EventArgs e)
         {
-            var s = DailyRewardService;
+            var rewardService = DailyRewardService;
             var now = DateTimeOffset.Now;
             // Backdates the reward state so the first run is two days old and the next unlock
             // already passed an hour ago, letting the worker fire a notification immediately.
-            s.FirstRun = now.AddDays(-2);
-            s.LastNotfTime = DateTimeOffset.Now.AddHours(-12);
-            s.NextUnlockTime = now.AddHours(-1);
-            s.DebugProcessingWorker();
+            rewardService.FirstRun = now.AddDays(-2);
+            rewardService.LastNotfTime = DateTimeOffset.Now.AddHours(-12);
+            rewardService.NextUnlockTime = now.AddHours(-1);
+            rewardService.DebugProcessingWorker();
         }
     }
 }

@@ -11,7 +11,7 @@ namespace FileExplorer.Converters
         {
             // Each FileDriveType member needs a "DriveType_<member>" entry in the localized
             // strings.
-            return $"DriveType_{ type.ToString()}".Loc();
+            return $"DriveType_{type}".Loc();
         }
 
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

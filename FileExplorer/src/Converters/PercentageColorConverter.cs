@@ -14,10 +14,10 @@ namespace FileExplorer.Converters
 
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            var num = (float)value;
+            var fraction = (float)value;
             // Fraction bands: below 0.5 green, 0.5 up to 0.9 amber, 0.9 and above red; e.g. 0.75
             // picks index 1.
-            return WarningColors[num < 0.5f ? 0 : num < 0.9f ? 1 : 2];
+            return WarningColors[fraction < 0.5f ? 0 : fraction < 0.9f ? 1 : 2];
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

@@ -60,7 +60,7 @@ namespace FileExplorer.Models
         /// MimeGroup wins when both are set; e.g. (Image, null) gives "Image", (null, PdfDoc) gives
         /// "PdfDoc".
         /// </summary>
-        public string Name => MimeGroup?.ToString() ?? MimeSubGroup.ToString().ToString();
+        public string Name => MimeGroup?.ToString() ?? MimeSubGroup.ToString();
         /// <summary>
         /// The icon resource name follows Name, so each category needs a matching
         /// "Types.&lt;Name&gt;.png".

@@ -21,7 +21,7 @@ namespace FileExplorer.Pages
         static int AdReturnCount;
         bool processing;
         readonly Stack<BasicPlatformFile> folders;
-        CancellationTokenSource listingToken;
+        CancellationTokenSource listingCts;
 
         public FolderPage(Stack<BasicPlatformFile> folders)
         {
@@ -49,8 +49,8 @@ namespace FileExplorer.Pages
                 refreshPull.IsRefreshing = processing = true;
                 // Cancelling the previous token stops the earlier listing's thumbnails from
                 // overwriting this list.
-                listingToken?.Cancel();
-                listingToken = new CancellationTokenSource();
+                listingCts?.Cancel();
+                listingCts = new CancellationTokenSource();
 
                 Task adTask = CheckAdAsync();
 
@@ -78,7 +78,7 @@ namespace FileExplorer.Pages
                 lstBreadcrumbs.LayoutManager.ScrollToRowIndex(folders.Count - 1, Syncfusion.ListView.XForms.ScrollToPosition.End, true);
                 refreshPull.IsRefreshing = false;
 
-                await LoadThumbnailsAsync(files, listingToken.Token);
+                await LoadThumbnailsAsync(files, listingCts.Token);
             }
             catch (Exception)
             {

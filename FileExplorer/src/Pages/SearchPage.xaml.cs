@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -14,9 +13,6 @@ using FileExplorer.Models;
 using FileExplorer.Services;
 
 using static XFCom.XFCommonUtils;
-using Debug = System.Diagnostics.Debug;
-using File = System.IO.File;
-using Path = System.IO.Path;
 
 namespace FileExplorer.Pages
 {
@@ -107,8 +103,8 @@ namespace FileExplorer.Pages
             // Drives are loaded only once, so calling LoadAsync again keeps the user's location
             // choices.
             if (drives != null) return;
-            var pfss = await App.PlatformFileSystem.GetDrivesAsync();
-            drives = pfss.Select(q => new StorageCheck { Drive = q }).ToList();
+            var platformDrives = await App.PlatformFileSystem.GetDrivesAsync();
+            drives = platformDrives.Select(q => new StorageCheck { Drive = q }).ToList();
 
             var driveImageConverter = new Converters.DriveImageConverter();
             var driveNameConverter = new Converters.DriveNameConverter();
@@ -217,8 +213,7 @@ namespace FileExplorer.Pages
             {
                 while (thumbnailPending > 0) await Task.Delay(100);
 
-                string message = files.Count > 0 ? "searchDone".Loc(files.Count.ToString()) : "searchNoFile".Loc();
-                Ui.ShowToast(message);
+                Ui.ShowToast(files.Count > 0 ? "searchDone".Loc(files.Count.ToString()) : "searchNoFile".Loc());
                 StopSearching();
             };
             searcher.OnFileFound += async (_, file) =>
@@ -293,9 +288,9 @@ namespace FileExplorer.Pages
         async void OnFileSelected(object sender, ItemTappedEventArgs e)
         {
             // Taps on anything other than a PlatformFile are ignored.
-            if (!(e.Item is PlatformFile result)) return;
+            if (!(e.Item is PlatformFile file)) return;
 
-            await CommonMethods.CommonAttemptOpeningFileAsync(this, result);
+            await CommonMethods.CommonAttemptOpeningFileAsync(this, file);
         }
 
         private void ContentPage_Disappearing(object sender, EventArgs e)

@@ -12,7 +12,7 @@ namespace FileExplorer.Views
     propertyName: "Source",
     returnType: typeof(Services.PlatformFile),
     declaringType: typeof(XfImageView),
-    defaultValue: default(Services.PlatformFile),
+    defaultValue: null,
     defaultBindingMode: BindingMode.OneWay);
 
         public Services.PlatformFile Source

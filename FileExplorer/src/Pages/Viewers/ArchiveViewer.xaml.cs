@@ -100,32 +100,32 @@ namespace FileExplorer.Pages.Viewers
 				[""] = 0
 			};
 
-			foreach (var i in files)
+			foreach (var file in files)
 			{
-				var dir = Path.GetDirectoryName(i.Path);
+				var dir = Path.GetDirectoryName(file.Path);
 
-				if (!i.IsFolder)
+				if (!file.IsFolder)
 				{
-					var p = dir;
+					var ancestor = dir;
 					// Adds the file's size to every ancestor folder; a 10-byte "a/b/c.txt" adds 10
 					// to "a/b" and "a", and the line below adds it to the archive total under "".
-					while (p != "")
+					while (ancestor != "")
 					{
-						dirs[p] = dirs.GetOrDefault(p, 0) + i.Length;
-						p = Path.GetDirectoryName(p);
+						dirs[ancestor] = dirs.GetOrDefault(ancestor, 0) + file.Length;
+						ancestor = Path.GetDirectoryName(ancestor);
 					}
 
-					dirs[""] += i.Length;
+					dirs[""] += file.Length;
 				}
 
-				i.Copy();
+				file.Copy();
 
 				if (flat)
 				{
 					//show files of all folder
 					//transform Path to Name
-					i.Name = i.Path;
-					listing.Add(i);
+					file.Name = file.Path;
+					listing.Add(file);
 				}
 				else
 				{
@@ -133,19 +133,19 @@ namespace FileExplorer.Pages.Viewers
 					if (dir == "")
 					{
 						//show only top layer files
-						i.Name = Path.GetFileName(i.Path);
-						listing.Add(i);
+						file.Name = Path.GetFileName(file.Path);
+						listing.Add(file);
 					}
 				}
 			}
 
-			foreach (var i in listing)
+			foreach (var file in listing)
 			{
-				if (i.IsFolder)
+				if (file.IsFolder)
 				{
 					// Folder entries show the summed size of the files beneath them instead of
 					// their own entry size.
-					i.Length = dirs.GetOrDefault(i.Path, 0);
+					file.Length = dirs.GetOrDefault(file.Path, 0);
 				}
 			}
 
@@ -176,12 +176,12 @@ namespace FileExplorer.Pages.Viewers
 					return;
 				}
 
-				foreach (var i in drives)
+				foreach (var drive in drives)
 				{
-					var p = Path.Combine(i.Path, "Download");
-					if (Directory.Exists(p))
+					var downloadPath = Path.Combine(drive.Path, "Download");
+					if (Directory.Exists(downloadPath))
 					{
-						folder = p;
+						folder = downloadPath;
 						break;
 					}
 				}
@@ -198,15 +198,15 @@ namespace FileExplorer.Pages.Viewers
 				folder = Path.GetDirectoryName(file.Path);
 			}
 
-			var ext = Path.GetFileNameWithoutExtension(file.Name);
-			string expectingName = ext;
+			var baseName = Path.GetFileNameWithoutExtension(file.Name);
+			string expectingName = baseName;
 			string extractingFolder = Path.Combine(folder, expectingName);
 			int n = 0;
 			// Picks a free name: "photos", then "photos-1", "photos-2".
 			while (Directory.Exists(extractingFolder))
 			{
 				n++;
-				expectingName = $"{ext}-{n}";
+				expectingName = $"{baseName}-{n}";
 				extractingFolder = Path.Combine(folder, expectingName);
 			}
 
@@ -263,10 +263,10 @@ namespace FileExplorer.Pages.Viewers
 			}
 		}
 
-		void SetLoading(bool loading)
+		void SetLoading(bool isLoading)
 		{
-			btnExtract.IsEnabled = !loading;
-			this.loading.IsRunning = loading;
+			btnExtract.IsEnabled = !isLoading;
+			loading.IsRunning = isLoading;
 		}
 
 		void chkShowAll_Toggled(object sender, ToggledEventArgs e)

@@ -25,12 +25,12 @@ namespace FileExplorer.Pages.Viewers
         {
             // Read once, so a file replaced during the await does not change which name and
             // content are shown.
-            var File = OpeningFile;
+            var file = OpeningFile;
             try
             {
-                if (File != null)
+                if (file != null)
                 {
-                    Title = File.Name;
+                    Title = file.Name;
                     using (Stream stream = OpeningFile.OpenRead())
                     {
                         using (StreamReader reader = new StreamReader(stream, Encoding.UTF8))
