@@ -100,7 +100,7 @@ namespace FileExplorer.Droid
 					// The extension includes the dot: "report.pdf" gives ".pdf".
 					var ext = System.IO.Path.GetExtension(name);
 					var mime = MimeMapping.TryGetMime(ext);
-					var f = new PlatformFile
+					return new PlatformFile
 					{
 						Name = name,
 						Length = c.GetLong(sizeColumn),
@@ -110,7 +110,6 @@ namespace FileExplorer.Droid
 						Ext = ext,
 						CustomOpen = (() => ContentResolver.OpenInputStream(uri))
 					};
-					return f;
 				}
 			}
 			catch

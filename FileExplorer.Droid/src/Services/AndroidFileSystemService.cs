@@ -37,7 +37,7 @@ namespace FileExplorer.Droid.Services
         /// From API 30, storage access relies on the all-files-access permission and
         /// StorageVolume.Directory, which only exist from that level.
         /// </summary>
-        static readonly bool UseNewFileApi = (int)Build.VERSION.SdkInt >= 30;
+        static readonly bool UseNewFileApi = Build.VERSION.SdkInt >= BuildVersionCodes.R;
         public async Task<bool> EnsurePermissionsAsync()
         {
             if (UseNewFileApi)
@@ -64,10 +64,7 @@ namespace FileExplorer.Droid.Services
 
         public async Task<List<PlatformDrive>> GetDrivesAsync()
         {
-            var result =
-                await (UseNewFileApi ? GetDrivesNewAsync() : GetDrivesOldAsync());
-
-            return result;
+            return await (UseNewFileApi ? GetDrivesNewAsync() : GetDrivesOldAsync());
         }
 
         private async Task<List<PlatformDrive>> GetDrivesOldAsync()
@@ -111,7 +108,7 @@ namespace FileExplorer.Droid.Services
                     File directory = v.Directory;
                     result.Add(new PlatformDrive()
                     {
-                        Name = v.MediaStoreVolumeName, Path = v.Directory.AbsolutePath, IsFolder = true,
+                        Name = v.MediaStoreVolumeName, Path = directory.AbsolutePath, IsFolder = true,
                         Type = v.IsPrimary ? FileDriveType.Primary : FileDriveType.External, Capacity = directory.TotalSpace,
                         FreeSpace = directory.FreeSpace
                     });
@@ -157,7 +154,7 @@ namespace FileExplorer.Droid.Services
                     return ImageSource.FromStream(() => new MemoryStream(data));
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return null;
             }
@@ -171,10 +168,9 @@ namespace FileExplorer.Droid.Services
             var result = new List<PlatformFile>();
             foreach (File file in files)
             {
-                var isFolder = file.IsDirectory;
                 result.Add(new PlatformFile()
                 {
-                    Name = file.Name, Path = file.AbsolutePath, IsFolder = isFolder, Length = file.Length(),
+                    Name = file.Name, Path = file.AbsolutePath, IsFolder = file.IsDirectory, Length = file.Length(),
                     LastModified = file.LastModified()
                 });
             }
@@ -204,7 +200,7 @@ namespace FileExplorer.Droid.Services
         public override (string androidPermission, bool isRuntime)[] RequiredPermissions =>
             new List<(string androidPermission, bool isRuntime)>
             {
-                (global::Android.Manifest.Permission.ManageExternalStorage, true)
+                (Android.Manifest.Permission.ManageExternalStorage, true)
             }.ToArray();
     }
 

@@ -56,7 +56,7 @@ namespace FileExplorer.Droid.Views
 
             // Only Source changes reload the image; other property changes leave the native view
             // as it is.
-            if (e.PropertyName == "Source")
+            if (e.PropertyName == XfImageView.SourceProperty.PropertyName)
             {
                 OnSourceChanged();
             }

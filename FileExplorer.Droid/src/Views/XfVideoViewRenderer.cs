@@ -60,7 +60,7 @@ namespace FileExplorer.Droid.Views
                 return;
             }
 
-            if (e.PropertyName == "Source")
+            if (e.PropertyName == XfVideoView.SourceProperty.PropertyName)
             {
                 OnSourceChanged();
             }
@@ -104,8 +104,8 @@ namespace FileExplorer.Droid.Views
                 mp.SetVideoScalingMode(VideoScalingMode.ScaleToFit);
                 // Storing the real frame size and then asking Forms to re-measure replaces the
                 // 1920x1080 placeholder used by OnMeasure.
-                video.vw = mp.VideoWidth;
-                video.vh = mp.VideoHeight;
+                video.videoWidth = mp.VideoWidth;
+                video.videoHeight = mp.VideoHeight;
                 video.ForceXamarinLayout();
                 Task.Run(async () =>
                 {
@@ -120,8 +120,8 @@ namespace FileExplorer.Droid.Views
             }
         }
 
-        private int vw;
-        private int vh;
+        private int videoWidth;
+        private int videoHeight;
         private MediaController controller;
         private XfVideoViewRenderer renderer;
 
@@ -144,9 +144,9 @@ namespace FileExplorer.Droid.Views
 
         protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
         {
-            // Until the video is prepared, vw and vh are 0, so a 16:9 size of 1920x1080 stands in
+            // Until the video is prepared, videoWidth and videoHeight are 0, so a 16:9 size of 1920x1080 stands in
             // for the ratio.
-            int viewWidth = vw, viewHeight = vh;
+            int viewWidth = videoWidth, viewHeight = videoHeight;
             if (viewWidth == 0)
                 viewWidth = 1920;
             if (viewHeight == 0)

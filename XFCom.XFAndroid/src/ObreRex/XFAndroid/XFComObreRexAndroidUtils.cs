@@ -56,7 +56,7 @@ namespace XFCom.ObreRex.XFAndroid
         {
             // Runs at most once per hour and only while the battery is not low; WorkManager may
             // delay a run past the hour.
-            PeriodicWorkRequest simpleRequest = PeriodicWorkRequest
+            PeriodicWorkRequest hourlyRequest = PeriodicWorkRequest
                 .Builder.From<TWorker>(TimeSpan.FromHours(1))
                 .SetConstraints(
                     new Constraints
@@ -69,7 +69,7 @@ namespace XFCom.ObreRex.XFAndroid
             // every app start does not reset the period or add a second job.
             WorkManager
                 .GetInstance(XFComAndroidUtils.Context)
-                .EnqueueUniquePeriodicWork("RewardNotf", ExistingPeriodicWorkPolicy.Keep, simpleRequest);
+                .EnqueueUniquePeriodicWork("RewardNotf", ExistingPeriodicWorkPolicy.Keep, hourlyRequest);
         }
 
         public static void RegisterObreRexReward()

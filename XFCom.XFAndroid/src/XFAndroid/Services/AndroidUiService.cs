@@ -31,12 +31,12 @@ namespace XFCom.XFAndroid.Services
 			var pm = context.PackageManager;
 			var appInfo = pm.GetApplicationInfo(packageName, PackageInfoFlags.MetaData);
 			// A caller-supplied icon wins; otherwise the app's own launcher icon is used.
-			int? iconId = notf.IconId ?? appInfo.Icon;
+			int iconId = notf.IconId ?? appInfo.Icon;
 
 			var intent = pm.GetLaunchIntentForPackage(packageName);
 			if (notf.ExtraData != null)
-				foreach (var i in notf.ExtraData)
-					intent.PutExtra(i.Item1, i.Item2);
+				foreach (var extra in notf.ExtraData)
+					intent.PutExtra(extra.Item1, extra.Item2);
 			// NewTask is required to start an activity from a non-activity context; ClearTask
 			// makes a tap reopen the app from its launch screen instead of stacking on the old
 			// task.
@@ -44,7 +44,7 @@ namespace XFCom.XFAndroid.Services
 			var pendingIntent = PendingIntent.GetActivity(context, 0, intent, 0);
 
 			var builder = new AndroidNotif.Builder(context, notf.ChannelInfo.Id)
-									.SetSmallIcon(iconId ?? appInfo.Icon)
+									.SetSmallIcon(iconId)
 									.SetContentTitle(notf.Title)
 									.SetContentText(notf.Message)
 									.SetContentIntent(pendingIntent)
@@ -107,19 +107,19 @@ namespace XFCom.XFAndroid.Services
 		{
 			var context = XFComAndroidUtils.Context;
 			string appPackageName = context?.PackageName;
-			string url = "market://details?id=" + appPackageName;
+			string marketUrl = "market://details?id=" + appPackageName;
 			try
 			{
 				// Throws when the Play Store app is absent, which sends us to the browser link
 				// below.
 				context.PackageManager.GetPackageInfo("com.android.vending", PackageInfoFlags.Activities);
-				var intent = new Android.Content.Intent(Android.Content.Intent.ActionView, Android.Net.Uri.Parse(url));
+				var intent = new Android.Content.Intent(Android.Content.Intent.ActionView, Android.Net.Uri.Parse(marketUrl));
 				context.StartActivity(intent);
 			}
 			catch
 			{
-				string url2 = "https://play.google.com/store/apps/details?id=" + appPackageName;
-				var intent = new Android.Content.Intent(Android.Content.Intent.ActionView, Android.Net.Uri.Parse(url2));
+				string webUrl = "https://play.google.com/store/apps/details?id=" + appPackageName;
+				var intent = new Android.Content.Intent(Android.Content.Intent.ActionView, Android.Net.Uri.Parse(webUrl));
 				intent.AddFlags(ActivityFlags.ResetTaskIfNeeded | ActivityFlags.NewTask);
 				context.StartActivity(intent);
 			}

@@ -50,10 +50,8 @@ public class AdMobViewRenderer : ViewRenderer<AdMobView, AdView>
             // Control is null when the view was hidden for lacking an ad unit id.
             ReplaceAdView();
         }
-        else if(e.PropertyName == "AdSize")
+        else if(e.PropertyName == AdMobView.AdSizeProperty.PropertyName)
         {
-            // Matched by literal name rather than a property field, so renaming the property
-            // breaks this branch.
             ReplaceAdView();
         }
     }

@@ -46,8 +46,7 @@ public class AndroidAppOpenAdService : IAppOpenAdService
         // A failed load completes the task with null, so currAd stays null and IsAvailable stays
         // false.
         AppOpenAd.Load(XFComAndroidUtils.Context, UnitId, new AdRequest.Builder().Build(), Orientation, new AdLoadCallback(adLoadTcs));
-        AppOpenAd ad = await adLoadTcs.Task;
-        currAd = ad;
+        currAd = await adLoadTcs.Task;
         // Cleared after the load finishes so the next InitAsync starts a fresh request.
         adLoadTcs = null;
     }
@@ -57,9 +56,9 @@ public class AndroidAppOpenAdService : IAppOpenAdService
         if (IsAdShowing)
             throw new InvalidOperationException("Ad is already showing");
 
-        var act = XFComAndroidUtils.Activity;
+        var activity = XFComAndroidUtils.Activity;
 
-        if (act is null)
+        if (activity is null)
             throw new InvalidOperationException("Activity is not set. Make sure Service Initialization was correctly called.");
 
         if (!IsAvailable)
@@ -74,7 +73,7 @@ public class AndroidAppOpenAdService : IAppOpenAdService
             // The callback must be attached before Show, or the dismissal that completes adOpenTcs
             // is never seen.
             currAd.FullScreenContentCallback = new AdShowCallback(this);
-            currAd.Show(act);
+            currAd.Show(activity);
             await adOpenTcs.Task;
         }
     }

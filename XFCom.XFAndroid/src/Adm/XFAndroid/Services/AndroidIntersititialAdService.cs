@@ -43,8 +43,7 @@ public class AndroidIntersititialAdService : IIntersititialAdService
         adLoadTcs = new TaskCompletionSource<InterstitialAd>();
         // Failure to load completes the task with null, leaving currAd null.
         InterstitialAd.Load(XFComAndroidUtils.Context, UnitId, request, new AdLoadCallback(adLoadTcs));
-        InterstitialAd ad = await adLoadTcs.Task;
-        currAd = ad;
+        currAd = await adLoadTcs.Task;
         // Reset after completion so later calls can start a new load.
         adLoadTcs = null;
     }
@@ -54,9 +53,9 @@ public class AndroidIntersititialAdService : IIntersititialAdService
         if (IsAdShowing)
             throw new InvalidOperationException("Ad is showing");
 
-        var act = XFComAndroidUtils.Activity;
+        var activity = XFComAndroidUtils.Activity;
 
-        if (act is null)
+        if (activity is null)
             throw new InvalidOperationException("Activity is not set. Make sure Service Initialization was correctly called.");
         // Copied to a local so the ad shown is the one checked, even if the field changes during
         // the await.
@@ -75,7 +74,7 @@ public class AndroidIntersititialAdService : IIntersititialAdService
         // Attached before Show so dismissal or failure completes adOpenTcs.
         ad.FullScreenContentCallback = new AdShowCallback(this);
 
-        ad?.Show(act);
+        ad.Show(activity);
 
         await adOpenTcs.Task;
     }
