@@ -183,7 +183,7 @@ namespace Syncfusion.XForms.RichTextEditor
                 var bindableObj = bindable as ToolbarSettings;
                 // Unlike the other iOS branches, this does not check SFRTEView or its NativeObject
                 // for null before using them.
-                if (bindableObj != null && bindableObj.Parent != null && bindableObj.Parent.Toolbar != null && Device.RuntimePlatform == "iOS")
+                if (bindableObj != null && bindableObj.Parent != null && bindableObj.Parent.Toolbar != null && Device.RuntimePlatform == Device.iOS)
                 {
                     DependencyService.Get<IFormatter>().SetToolbarSettings(bindableObj.Parent.SFRTEView.NativeObject);
                 }
@@ -265,7 +265,7 @@ namespace Syncfusion.XForms.RichTextEditor
                     bindableObj.Parent.GetToolbarContainer().SubToolbar.BackgroundColor = (Color)newValue;
                     // iOS draws the toolbar natively, so the native view is asked to reread the
                     // settings after the Forms views change.
-                    if (Device.RuntimePlatform == "iOS" && bindableObj != null && bindableObj.Parent != null && bindableObj.Parent.SFRTEView != null && bindableObj.Parent.SFRTEView.NativeObject != null)
+                    if (Device.RuntimePlatform == Device.iOS && bindableObj != null && bindableObj.Parent != null && bindableObj.Parent.SFRTEView != null && bindableObj.Parent.SFRTEView.NativeObject != null)
                     {
                         DependencyService.Get<IFormatter>().SetToolbarSettings(bindableObj.Parent.SFRTEView.NativeObject);
                     }
@@ -298,11 +298,10 @@ namespace Syncfusion.XForms.RichTextEditor
                         if (item.Button != null && item.Button.BackgroundColor != (Color)newValue)
                         {
                             item.Button.BackgroundColor = (Color)newValue;
-                            item.Button.BackgroundColor = ((Color)newValue);
                             // With a theme applied, or on UWP, the borders and combo box parts are
                             // also repainted, so the item does not keep a different outline or
                             // drop-down colour.
-                            if (bindableObj.Parent.IsThemeApplied || Device.RuntimePlatform == "UWP")
+                            if (bindableObj.Parent.IsThemeApplied || Device.RuntimePlatform == Device.UWP)
                             {
                                 if (item is SfButtonItemExt)
                                 {
@@ -326,7 +325,7 @@ namespace Syncfusion.XForms.RichTextEditor
                 }
                 // This runs whenever the ToolbarSettings branch is taken, even if the toolbar is
                 // null and no item was recoloured.
-                if (Device.RuntimePlatform == "iOS" && bindableObj != null && bindableObj.Parent != null && bindableObj.Parent.SFRTEView != null && bindableObj.Parent.SFRTEView.NativeObject != null)
+                if (Device.RuntimePlatform == Device.iOS && bindableObj != null && bindableObj.Parent != null && bindableObj.Parent.SFRTEView != null && bindableObj.Parent.SFRTEView.NativeObject != null)
                 {
                     DependencyService.Get<IFormatter>().SetToolbarSettings(bindableObj.Parent.SFRTEView.NativeObject);
                 }
@@ -356,7 +355,7 @@ namespace Syncfusion.XForms.RichTextEditor
                         if (item.Button != null && item.Button.TextColor != (Color)newValue)
                         {
                             item.Button.TextColor = (Color)newValue;
-                            if (bindableObj.Parent.IsThemeApplied || Device.RuntimePlatform == "UWP")
+                            if (bindableObj.Parent.IsThemeApplied || Device.RuntimePlatform == Device.UWP)
                             {
                                 // Combo box items also need the text and drop-down text colour set
                                 // on the inner ComboBox; the button text alone does not cover
@@ -375,7 +374,7 @@ namespace Syncfusion.XForms.RichTextEditor
                     }
 
                     // Only reached when the toolbar exists, unlike the background colour handler.
-                    if (Device.RuntimePlatform == "iOS" && bindableObj != null && bindableObj.Parent != null && bindableObj.Parent.SFRTEView != null && bindableObj.Parent.SFRTEView.NativeObject != null)
+                    if (Device.RuntimePlatform == Device.iOS && bindableObj != null && bindableObj.Parent != null && bindableObj.Parent.SFRTEView != null && bindableObj.Parent.SFRTEView.NativeObject != null)
                     {
                         DependencyService.Get<IFormatter>().SetToolbarSettings(bindableObj.Parent.SFRTEView.NativeObject);
                     }

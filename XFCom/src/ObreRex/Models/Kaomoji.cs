@@ -29,23 +29,23 @@ namespace XFCom.ObreRex.Models {
             var list = Kaomojis = new List<Kaomoji>();
 
             int groupIndex = 0;
-            foreach (var lGroup in LegacyKaomojiGroup.DefaultGroups) {
+            foreach (var legacyGroup in LegacyKaomojiGroup.DefaultGroups) {
                 var group = new KaomojiGroup {
-                    Name = lGroup.Name,
+                    Name = legacyGroup.Name,
                     Index = groupIndex++,
                 };
 
                 int index = 0;
-                foreach (var item in lGroup.Items) {
-                    var torvivan = new Kaomoji {
+                foreach (var item in legacyGroup.Items) {
+                    var kaomoji = new Kaomoji {
                         Index = index++,
                         Content = item,
                         Group = group,
                     };
-                    list.Add(torvivan);
+                    list.Add(kaomoji);
                     // Each kaomoji is in both the flat list and its group, sharing the same
                     // instance.
-                    group.Add(torvivan);
+                    group.Add(kaomoji);
                 }
 
                 // Records the full group size so it stays known even if the group list is later

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Xml.Linq;
 using XFCom.ObreRex.Services.Settings;
 using Xamarin.Essentials;
 
@@ -178,8 +177,7 @@ namespace XFCom.ObreRex.Services
 
         private DateTimeOffset? GetFromPref(string key)
         {
-            var unixS = Preferences.Get(key, 0L);
-            return GetFromValue(unixS);
+            return GetFromValue(Preferences.Get(key, 0L));
         }
 
         private DateTimeOffset? GetFromValue(long unixS)

@@ -42,21 +42,21 @@ namespace XFCom.ObreRex.Views
 
         protected virtual void OnCountdownTimer()
         {
-            var groupService = XFComObreRexUtils.DailyRewardService;
+            var service = XFComObreRexUtils.DailyRewardService;
             var label = lblUnlock;
-            if (groupService.UnlockedAll)
+            if (service.UnlockedAll)
             {
                 label.Text = "KaomojiUnlockedAll".Loc();
                 label.TextColor = Color.Black;
             }
-            else if (groupService.CanGetReward)
+            else if (service.CanGetReward)
             {
                 label.Text = "KaomojiUnlock".Loc();
                 label.TextColor = Color.Blue;
             }
             else
             {
-                label.Text = "KaomojiComeback".Loc(groupService.NextUnlockTimeCountdown);
+                label.Text = "KaomojiComeback".Loc(service.NextUnlockTimeCountdown);
                 label.TextColor = Color.LightGray;
             }
         }
@@ -75,8 +75,8 @@ namespace XFCom.ObreRex.Views
             {
                 // Takes the first unlocked reward as the one to show; with ten unlocked at once,
                 // only that one appears in the result panel.
-                var last = XFComObreRexUtils.DailyRewardService.GetUnlockedRewards<Kaomoji>().First();
-                ShowResult("KaomojiFirstUnlock".Loc(), last.Content);
+                var first = XFComObreRexUtils.DailyRewardService.GetUnlockedRewards<Kaomoji>().First();
+                ShowResult("KaomojiFirstUnlock".Loc(), first.Content);
             }
         }
 

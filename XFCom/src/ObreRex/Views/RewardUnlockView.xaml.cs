@@ -61,9 +61,8 @@ namespace XFCom.ObreRex.Views
             #region Start light ray animation
 
             lightRayCts = new CancellationTokenSource();
-            var token = lightRayCts.Token;
             // Not awaited. The loop runs on until this token is cancelled.
-            AnimateLightRay(token);
+            AnimateLightRay(lightRayCts.Token);
             #endregion
 
             // Set and show text
@@ -78,7 +77,7 @@ namespace XFCom.ObreRex.Views
         {
             // Clearing first keeps cards from an earlier announcement from piling up.
             ItemList.Children.Clear();
-            foreach (var i in items)
+            foreach (var text in items)
             {
                 // Frame
                 var frame = new Frame()
@@ -93,7 +92,7 @@ namespace XFCom.ObreRex.Views
                     {
                         VerticalOptions = LayoutOptions.Center,
                         HorizontalOptions = LayoutOptions.Center,
-                        Text = i,
+                        Text = text,
                         VerticalTextAlignment = TextAlignment.Center,
                         HorizontalTextAlignment = TextAlignment.Center
                     }

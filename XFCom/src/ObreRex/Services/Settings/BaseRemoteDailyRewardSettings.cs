@@ -17,22 +17,22 @@ namespace XFCom.ObreRex.Services.Settings {
         public DailySettingsRemoteModel? RemoteSettings { get; set; }
 
         public BaseRemoteDailyRewardSettings() {
-            DailySettingsRemoteModel? t;
+            DailySettingsRemoteModel? remote;
             try {
                 // Any failure reading remote config is swallowed so the constructor never throws;
                 // defaults from the base class stay in place.
-                t = RemoteSettings = XFComFirebaseUtils.Config.Get(RemoteConfigKey, () => (DailySettingsRemoteModel?)null);
+                remote = RemoteSettings = XFComFirebaseUtils.Config.Get(RemoteConfigKey, () => (DailySettingsRemoteModel?)null);
             }
             catch (Exception) {
-                t = null;
+                remote = null;
             }
             // Each remote value overrides its default only when present; a missing field keeps the
             // base value.
-            if (t != null) {
-                ResetHours = t.ResetHours ?? ResetHours;
-                MinHourNotf = t.MinHourNotf ?? MinHourNotf;
-                MaxHourNotf = t.MaxHourNotf ?? MaxHourNotf;
-                NotfId = t.NotfId ?? NotfId;
+            if (remote != null) {
+                ResetHours = remote.ResetHours ?? ResetHours;
+                MinHourNotf = remote.MinHourNotf ?? MinHourNotf;
+                MaxHourNotf = remote.MaxHourNotf ?? MaxHourNotf;
+                NotfId = remote.NotfId ?? NotfId;
             }
         }
 
@@ -87,9 +87,8 @@ namespace XFCom.ObreRex.Services.Settings {
         public string? TryLoc(Dictionary<string, string>? values) {
             if (values == null || values.Count == 0)
                 return null;
-            var code = LangCode;
             // exact match
-            if (values.TryGetValue(code, out var value))
+            if (values.TryGetValue(LangCode, out var value))
                 return value;
 
             // en fallback
