@@ -1,4 +1,4 @@
-// The start: plays Android's part and no more. It launches MainActivity on the stand-in device, with a
+// The launcher: plays Android's part and no more. It launches MainActivity on the stand-in device, with a
 // file given on the command line handed over as the intent's content:// data, then reads the screen's
 // commands from standard input (see README).
 using System;

@@ -12,14 +12,12 @@ using XFCom.ObreRex.Services.Settings;
 
 namespace FileExplorer.Tests
 {
-    public class AdsAndFirebaseJobTests
+    public class AdsAndFirebaseTests
     {
         // Starts the call on the main looper, as the app does, and waits for its task.
         static void OnMain(Func<Task> call)
         {
-            Task task = null;
-            StandInDevice.MainLooper.Send(() => task = call());
-            Assert.True(task.Wait(5000));
+            Assert.True(StandInDevice.MainLooper.Send(call).Wait(5000));
         }
 
         static int Count(string events, string line) => Regex.Matches(events, "^" + Regex.Escape(line) + "$", RegexOptions.Multiline).Count;
@@ -34,12 +32,12 @@ namespace FileExplorer.Tests
 
             XFComAdmUtils.IntersititialAdService.UnitId = XFComAdmUtils.TestInterstitialAdUnitId;
             app.Tap("Internal storage");
-            MenuAndRewardJobTests.Showing(app, "a.txt");
+            MenuAndRewardTests.Showing(app, "a.txt");
             // A pull lists again only once the last listing has finished.
             for (var i = 1; i < 10; i++)
             {
                 app.Pull();
-                MenuAndRewardJobTests.Showing(app, "a.txt");
+                MenuAndRewardTests.Showing(app, "a.txt");
             }
             Assert.Equal(1, Count(app.Events, "[ad] shown " + XFComAdmUtils.TestInterstitialAdUnitId));
 

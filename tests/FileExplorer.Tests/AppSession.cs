@@ -8,7 +8,7 @@ using FileExplorer.Droid;
 
 namespace FileExplorer.Tests
 {
-    // Launches the app as MainActivity joins it, on a fresh stand-in device folder, and drives its screen
+    // Launches MainActivity on a fresh stand-in device folder, as examples/Launch does, and drives its screen
     // as a user would.
     public class AppSession
     {

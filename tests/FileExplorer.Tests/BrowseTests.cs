@@ -8,7 +8,7 @@ using Xunit;
 
 namespace FileExplorer.Tests
 {
-    public class BrowseJobTests
+    public class BrowseTests
     {
         [Fact]
         public void Browse_FoldersFirstBreadcrumbsRefreshEmptyLabelAndThumbnails()

@@ -9,7 +9,7 @@ using XFCom.ObreRex.Views;
 
 namespace FileExplorer.Tests
 {
-    public class ControlJobTests
+    public class ControlTests
     {
         // A page that hosts the overlay and hands it the back button, as an app page does.
         class OverlayPage : ContentPage
@@ -27,10 +27,8 @@ namespace FileExplorer.Tests
 
         static Task<bool> Show(RewardUnlockView view, string title, params string[] items)
         {
-            Task<bool> task = null;
             // The task is the overlay's Task<bool> (true: closed, false: replaced).
-            StandInDevice.MainLooper.Send(() => task = (Task<bool>)view.ShowAsync(title, items));
-            return task;
+            return StandInDevice.MainLooper.Send(() => (Task<bool>)view.ShowAsync(title, items));
         }
 
         [Fact]
@@ -59,10 +57,10 @@ namespace FileExplorer.Tests
         {
             var app = new AppSession(storage => File.WriteAllText(Path.Combine(storage, "note.txt"), "hello"));
             app.Tap("Internal storage");
-            MenuAndRewardJobTests.Showing(app, "note.txt");
+            MenuAndRewardTests.Showing(app, "note.txt");
             app.Tap("note.txt");
-            MenuAndRewardJobTests.Showing(app, "== note.txt ==");
-            var editor = ((Page)Application.Current.MainPage.Navigation.ModalStack.Last()).FindByName<SfRichTextEditor>("txtContent");
+            MenuAndRewardTests.Showing(app, "== note.txt ==");
+            var editor = Application.Current.MainPage.Navigation.ModalStack.Last().FindByName<SfRichTextEditor>("txtContent");
             StandInDevice.MainLooper.Send(() =>
             {
                 editor.ShowToolbar = true;

@@ -16,7 +16,7 @@ using XFCom.ObreRex.XFAndroid.Services;
 
 namespace FileExplorer.Tests
 {
-    public class MenuAndRewardJobTests
+    public class MenuAndRewardTests
     {
         class ThreeRewards : BaseDailyRewardsSettings
         {
@@ -102,7 +102,7 @@ namespace FileExplorer.Tests
             Assert.Contains("New kaomoji unlocked!", app.Render());
             Assert.Equal(11, XFComObreRexUtils.DailyRewardService.UnlockedIndices.Count);
             // A second quick tap lands on a card before the pick panel hides, with no reward left.
-            StandInDevice.MainLooper.Send(() => ((Page)Application.Current.MainPage.Navigation.ModalStack.Last()).FindByName<View>("PickPanel").IsVisible = true);
+            StandInDevice.MainLooper.Send(() => Application.Current.MainPage.Navigation.ModalStack.Last().FindByName<View>("PickPanel").IsVisible = true);
             Screen.Tap(int.Parse(Regex.Matches(app.Render(), @"\[(\d+)\] 🔒").Last().Groups[1].Value));
             Assert.DoesNotContain("[crash]", app.Events);
             Assert.Equal(11, XFComObreRexUtils.DailyRewardService.UnlockedIndices.Count);

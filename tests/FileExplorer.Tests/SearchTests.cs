@@ -8,7 +8,7 @@ using Xunit;
 
 namespace FileExplorer.Tests
 {
-    public class SearchJobTests
+    public class SearchTests
     {
         [Fact]
         public void Search_CategoryStartsItThenFiltersAndKeywordNarrowItAndAResultOpens()

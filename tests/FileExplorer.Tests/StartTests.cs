@@ -6,7 +6,7 @@ using Xunit;
 
 namespace FileExplorer.Tests
 {
-    public class StartJobTests
+    public class StartTests
     {
         [Fact]
         public void Start_ShowsDrivesAndCategoryCounts()
@@ -27,7 +27,7 @@ namespace FileExplorer.Tests
             Assert.Contains("[ad] failed to load", app.Events);
         }
 
-        // A refusal ends the process, so the start runs as its own process.
+        // A refusal ends the process, so the launcher runs as its own process.
         [Fact]
         public async Task Start_StorageRefused_AlertsOpenSettingsAndExits()
         {
@@ -41,7 +41,7 @@ namespace FileExplorer.Tests
             using var launch = Process.Start(start);
             var output = launch.StandardOutput.ReadToEndAsync();
 
-            Assert.True(launch.WaitForExit(30000), "the start did not end by itself");
+            Assert.True(launch.WaitForExit(30000), "the launcher did not end by itself");
             Assert.Equal(0, launch.ExitCode);
             var shown = await output;
             Assert.Contains("[alert] Permission denied", shown);

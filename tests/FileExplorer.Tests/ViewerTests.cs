@@ -8,7 +8,7 @@ using Xunit;
 
 namespace FileExplorer.Tests
 {
-    public class ViewerJobTests
+    public class ViewerTests
     {
         // Pages with Flate-compressed content streams, as other programs write PDFs.
         static void WriteFlatePdf(string path, params string[] pages)

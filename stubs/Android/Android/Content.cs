@@ -1,5 +1,5 @@
-// Stand-in for Android.Content: Context's services, Intent and ContentResolver. A content://<authority>/<path>
-// URI stands for the file /<path> on this machine.
+// Stand-in for Android.Content: Context's services, ActivityFlags and Intent (ContentResolver is in
+// ContentResolver.cs).
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Stand-in for the phone's screen and touch: not part of Android's API. Used by examples/Launch and by tests:
+// Stand-in for the phone's screen and touch: not part of Android's API. Used by the examples and by tests:
 //   Screen.Render()           the page on top as text; everything that can be tapped is numbered [N]
 //   Screen.Tap(n), Type(n, text), Toggle(n), Back(), Pull(), Wait(seconds), Jobs(), Push(title, body)
 //                             run the action (on the main looper for the UI ones), wait for the looper to go

@@ -47,7 +47,7 @@ namespace Android.StandIn
         public static string AppDataDir => Path.Combine(Root, "data", "data", PackageName);
 
         /// <summary>Build.VERSION.SdkInt: ANDROID_SDK_INT, default 33.</summary>
-        public static int SdkInt => int.TryParse(System.Environment.GetEnvironmentVariable("ANDROID_SDK_INT"), out var v) ? v : 33;
+        public static int SdkInt => int.TryParse(System.Environment.GetEnvironmentVariable("ANDROID_SDK_INT"), out var v) ? v : (int)Android.OS.BuildVersionCodes.Tiramisu;
 
         /// <summary>Storage access is granted unless ANDROID_DENY_STORAGE=1.</summary>
         public static bool StorageGranted => System.Environment.GetEnvironmentVariable("ANDROID_DENY_STORAGE") != "1";

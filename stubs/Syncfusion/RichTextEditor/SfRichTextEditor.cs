@@ -74,7 +74,7 @@ namespace Syncfusion.XForms.RichTextEditor
             {
                 toolbarSettings = value;
                 value.Parent = this;
-                // Colours set before the settings were attached never reached the views.
+                // Colours set on the settings before they were attached are applied here.
                 foreach (var view in new View[] { Toolbar, container.ToolbarGrid, container.SubToolbarGrid, container.SubToolbar })
                 {
                     view.BackgroundColor = value.ToolbarBackgroundColor;
